@@ -1,0 +1,12 @@
+namespace AOLUtils
+{
+    /// <summary>
+    /// What the service object answers through a remoting proxy.
+    /// </summary>
+    public interface IAOLDCom
+    {
+        int AOLServiceType { get; }
+
+        bool Loaded { get; }
+    }
+}
