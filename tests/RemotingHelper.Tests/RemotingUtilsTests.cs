@@ -42,10 +42,10 @@ namespace BelneLia.AspenOnLine.RemotingHelper.Tests
             return iPort;
         }
 
-        // A commented-out entry and a udp entry stand before each real one, with ports that nothing serves.
+        // A udp entry at a port that nothing serves stands before the tcp one, whose comment follows it directly.
         private void WriteServices(string sEntryName, int iPort)
         {
-            File.WriteAllText(m_sServices, "# " + sEntryName + " 1/tcp\n" + sEntryName + " 1/udp\n" + sEntryName + "\t" + iPort + "/tcp  alias  # service\n");
+            File.WriteAllText(m_sServices, sEntryName + " 1/udp\n" + sEntryName + "\t" + iPort + "/tcp# service\n");
         }
 
         private static void AssertConnected(string str, IAOLDCom xAOLDCom)
