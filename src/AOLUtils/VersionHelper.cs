@@ -39,7 +39,7 @@ namespace AOLUtils
                 }
                 else
                 {
-                    str = string.Format(Resources.UnknownInternalVersion, (object)sInternalVersion);
+                    str = string.Format(Resources.UnknownInternalVersion, sInternalVersion);
                 }
             }
             catch (Exception ex)

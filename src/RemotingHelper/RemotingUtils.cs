@@ -33,12 +33,12 @@ namespace BelneLia.AspenOnLine.RemotingHelper
         {
             AOLUtils.ATVersion ATVersion = new AOLUtils.ATVersion();
             string str = "";
-            xAOLDCom = (AOLUtils.IAOLDCom)null;
+            xAOLDCom = null;
             try
             {
                 // Clears the cached proxy so a failed attempt never leaves an earlier connection
                 // in place.
-                RemotingUtils.m_AOLDCom = (AOLServiceDLL.TheAOLDCOM)null;
+                RemotingUtils.m_AOLDCom = null;
                 str = AOLUtils.VersionHelper.GetAspenOnLineExternalVersionByInernalVersion(sInternalVersion, out ATVersion);
                 // Each step runs only while the previous step returned no error text.
                 if (str.Length <= 0)
@@ -49,11 +49,11 @@ namespace BelneLia.AspenOnLine.RemotingHelper
                     str = RemotingUtils.GetPortNumber(sMajor, sMinor, out iPort);
                     if (str.Length <= 0)
                     {
-                        RemotingUtils.m_AOLDCom = Activator.GetObject(Type.GetType("AOLServiceDLL.TheAOLDCOM,AOLServiceDLL"), "tcp://" + sServerName + ":" + (object)iPort + "/AOLService") as AOLServiceDLL.TheAOLDCOM;
+                        RemotingUtils.m_AOLDCom = Activator.GetObject(Type.GetType("AOLServiceDLL.TheAOLDCOM,AOLServiceDLL"), "tcp://" + sServerName + ":" + iPort + "/AOLService") as AOLServiceDLL.TheAOLDCOM;
                         // This is the first remote call. If the cast above yielded null, it throws
                         // and the catch reports it, leaving xAOLDCom null.
                         AOLUtils.AppContentBase.AOLServiceType = (AOLUtils.AOLServiceRunnerEnum)RemotingUtils.m_AOLDCom.AOLServiceType;
-                        xAOLDCom = (AOLUtils.IAOLDCom)RemotingUtils.m_AOLDCom;
+                        xAOLDCom = RemotingUtils.m_AOLDCom;
                     }
                 }
             }
@@ -74,11 +74,10 @@ namespace BelneLia.AspenOnLine.RemotingHelper
         public static string GetDComObjectOnServer(string sServerName, out AOLUtils.IAOLDCom xAOLDCom)
         {
             string empty = string.Empty;
-            xAOLDCom = (AOLUtils.IAOLDCom)null;
+            xAOLDCom = null;
             try
             {
                 empty = RemotingUtils.GetDComObjectOnServerForVersion(sServerName, AOLUtils.VersionHelper.InternalVersion, out xAOLDCom);
-                int length = empty.Length;
             }
             catch (Exception ex)
             {
@@ -105,16 +104,16 @@ namespace BelneLia.AspenOnLine.RemotingHelper
                 {
                     // str2 comes from the services-file lookup and is shown in every port error
                     // message.
-                    string str3 = string.Format(AOLLocalization.Properties.Resources.PleaseMakeSureThatTCPPortHasBeenProperlySpecifiedInServicesFile, (object)str2);
+                    string str3 = string.Format(AOLLocalization.Properties.Resources.PleaseMakeSureThatTCPPortHasBeenProperlySpecifiedInServicesFile, str2);
                     string tcpIpEntryName = AOLUtils.AppUtils.GetTCPIPEntryName(sMajor, sMinor);
                     string aolTcpPort = AOLUtils.AppUtils.GetAOLTcpPort(tcpIpEntryName, out iPort);
                     if (aolTcpPort != "")
                     {
-                        str1 = string.Format(AOLLocalization.Properties.Resources.ErrorEncounteredWhileRetrievingTCPPortFor, (object)AOLUtils.AppUtils.ProductFullName, (object)str3) + "\r\n" + aolTcpPort;
+                        str1 = string.Format(AOLLocalization.Properties.Resources.ErrorEncounteredWhileRetrievingTCPPortFor, AOLUtils.AppUtils.ProductFullName, str3) + "\r\n" + aolTcpPort;
                     }
                     else if (iPort == 0)
                     {
-                        str1 = string.Format(AOLLocalization.Properties.Resources.RetrievedTCPPortNumberIsZero0, (object)str3);
+                        str1 = string.Format(AOLLocalization.Properties.Resources.RetrievedTCPPortNumberIsZero0, str3);
                     }
                 }
             }
@@ -135,7 +134,7 @@ namespace BelneLia.AspenOnLine.RemotingHelper
                 // Port 0 lets the system pick a free local port for this client-side channel. The
                 // second argument of RegisterChannel turns channel security off.
                 RemotingUtils.m_Channel = new TcpChannel(0);
-                ChannelServices.RegisterChannel((IChannel)RemotingUtils.m_Channel, false);
+                ChannelServices.RegisterChannel(RemotingUtils.m_Channel, false);
                 string url = "tcp://" + sServerName + ":" + iPortNumber.ToString() + "/AOLService";
                 RemotingConfiguration.RegisterWellKnownClientType(typeof(AOLServiceDLL.TheAOLDCOM), url);
                 // Set only after both the channel and the client type are registered.
