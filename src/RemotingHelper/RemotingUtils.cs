@@ -91,29 +91,29 @@ namespace BelneLia.AspenOnLine.RemotingHelper
         private static string GetPortNumber(string sMajor, string sMinor, out int iPort)
         {
             string str1 = "";
-            string str2 = "";
+            string sServicesPathName = "";
             iPort = 0;
             try
             {
-                string systemFilePathName = AOLUtils.FileFolderUtils.GetSystemFilePathName(AOLUtils.SystemFileNameEnum.Services, out str2);
-                if (systemFilePathName.Length > 0)
+                string sPathError = AOLUtils.FileFolderUtils.GetSystemFilePathName(AOLUtils.SystemFileNameEnum.Services, out sServicesPathName);
+                if (sPathError.Length > 0)
                 {
-                    str1 = systemFilePathName;
+                    str1 = sPathError;
                 }
                 else
                 {
-                    // str2 comes from the services-file lookup and is shown in every port error
+                    // sServicesPathName comes from the services-file lookup and is shown in every port error
                     // message.
-                    string str3 = string.Format(AOLLocalization.Properties.Resources.PleaseMakeSureThatTCPPortHasBeenProperlySpecifiedInServicesFile, str2);
+                    string sServicesFileHint = string.Format(AOLLocalization.Properties.Resources.PleaseMakeSureThatTCPPortHasBeenProperlySpecifiedInServicesFile, sServicesPathName);
                     string tcpIpEntryName = AOLUtils.AppUtils.GetTCPIPEntryName(sMajor, sMinor);
-                    string aolTcpPort = AOLUtils.AppUtils.GetAOLTcpPort(tcpIpEntryName, out iPort);
-                    if (aolTcpPort != "")
+                    string sPortError = AOLUtils.AppUtils.GetAOLTcpPort(tcpIpEntryName, out iPort);
+                    if (sPortError != "")
                     {
-                        str1 = string.Format(AOLLocalization.Properties.Resources.ErrorEncounteredWhileRetrievingTCPPortFor, AOLUtils.AppUtils.ProductFullName, str3) + "\r\n" + aolTcpPort;
+                        str1 = string.Format(AOLLocalization.Properties.Resources.ErrorEncounteredWhileRetrievingTCPPortFor, AOLUtils.AppUtils.ProductFullName, sServicesFileHint) + "\r\n" + sPortError;
                     }
                     else if (iPort == 0)
                     {
-                        str1 = string.Format(AOLLocalization.Properties.Resources.RetrievedTCPPortNumberIsZero0, str3);
+                        str1 = string.Format(AOLLocalization.Properties.Resources.RetrievedTCPPortNumberIsZero0, sServicesFileHint);
                     }
                 }
             }
