@@ -5,8 +5,6 @@ namespace AOLUtils
     /// </summary>
     public interface IAOLDCom
     {
-        int AOLServiceType { get; }
-
         bool Loaded { get; }
     }
 }
